@@ -26,8 +26,8 @@ public class ORMaping<Entity>
     /// </summary>
     Entity _entity;
     /// <summary>
-    /// The target that GetEntity fills from the database; it is set only by the two-argument
-    /// constructor.
+    /// The target that GetEntity fills from the database: the second constructor argument, or
+    /// with the one-argument constructor the entity itself.
     /// </summary>
     Entity _entity1;
 
@@ -35,6 +35,7 @@ public class ORMaping<Entity>
     public ORMaping(Entity entity)
     {
         _entity = entity;
+        _entity1 = entity;
     }
     public ORMaping(Entity entity, Entity entity1)
     {
@@ -317,9 +318,8 @@ public class ORMaping<Entity>
             object[] objOldEntityFieldValue = GetEntityFieldValue(entityOld, arrColumn);    //取得参照实体的主键列的值
             for (int i = 0; i < objNewEntityFieldValue.Length; i++)   //比较主键的列值
             {
-                // The first two tests catch a null on one side only. When both sides are null, the
-                // third test still calls ToString on null.
-                if ((objNewEntityFieldValue[i] != null && objOldEntityFieldValue[i] == null) || (objNewEntityFieldValue[i] == null && objOldEntityFieldValue[i] != null) || (objNewEntityFieldValue[i].ToString() != objOldEntityFieldValue[i].ToString()))
+                // The first two tests catch a null on one side only; two nulls count as equal.
+                if ((objNewEntityFieldValue[i] != null && objOldEntityFieldValue[i] == null) || (objNewEntityFieldValue[i] == null && objOldEntityFieldValue[i] != null) || (objNewEntityFieldValue[i] != null && objNewEntityFieldValue[i].ToString() != objOldEntityFieldValue[i].ToString()))
                 {
                     // Here bValueChange true means the keys match, so a row with this key is taken
                     // to exist and is updated. Any difference in a key part leads to an insert
@@ -367,7 +367,7 @@ public class ORMaping<Entity>
             {
                 // Same rule as Save(Entity): identical key values take the update path, any
                 // difference takes the insert path.
-                if ((objNewEntityFieldValue[i] != null && objOldEntityFieldValue[i] == null) || (objNewEntityFieldValue[i] == null && objOldEntityFieldValue[i] != null) || (objNewEntityFieldValue[i].ToString() != objOldEntityFieldValue[i].ToString()))
+                if ((objNewEntityFieldValue[i] != null && objOldEntityFieldValue[i] == null) || (objNewEntityFieldValue[i] == null && objOldEntityFieldValue[i] != null) || (objNewEntityFieldValue[i] != null && objNewEntityFieldValue[i].ToString() != objOldEntityFieldValue[i].ToString()))
                 {
                     bValueChange = false; //不相同则跳出，应该插入数据
                     break;
@@ -978,9 +978,8 @@ public class ORMaping<Entity>
                         // prior value.
                         if (reader[arrAllColumn[i]] != DBNull.Value)
                         {
-                            // Rows are written into _entity1, the second constructor argument, not
-                            // into _entity. With the one-argument constructor _entity1 is default,
-                            // and the reflection call then receives that default as its target.
+                            // Rows are written into _entity1: the second constructor argument, or
+                            // with the one-argument constructor the entity itself.
                             fieldInfo.SetValue(_entity1, reader[arrAllColumn[i]]);
                         }
                     }
@@ -1101,9 +1100,9 @@ public class ORMaping<Entity>
             }
             else
             {
-                // With no matching row the result becomes default(Entity), and the stored _entity1
-                // is overwritten with it. Later calls then have no target to fill.
-                _entity1 = default(Entity);
+                // With no matching row the result is default(Entity); _entity1 stays the target.
+                dbHelp.Close();
+                return default(Entity);
             }
 
             dbHelp.Close();

@@ -347,13 +347,42 @@ public class ORMapingTests : IDisposable
         Assert.Equal("2:B:6 10:Z:5", GoodsRows());
     }
     /// <summary>
-    /// 没有符合条件的行时GetEntity返回null
+    /// 没有符合条件的行时GetEntity返回null，之后的调用仍然填充原来的实体
     /// </summary>
     [Fact]
-    public void GetEntityWithoutMatchingRowReturnsNull()
+    public void GetEntityWithoutMatchingRowReturnsNullAndKeepsTheTarget()
     {
         InsertGoods(1, "A", 5);
-        Assert.Null(new ORMaping<Goods>(NewGoods(99, null, 0), new Goods()).GetEntity());
+        Goods target = new Goods();
+        ORMaping<Goods> mapping = new ORMaping<Goods>(new Goods(), target);
+        Assert.Null(mapping.GetEntity(Fill(new Hashtable(), "Id", 99)));
+        Assert.Same(target, mapping.GetEntity(Fill(new Hashtable(), "Id", 1)));
+        Assert.Equal("A", target.Name);
+    }
+    /// <summary>
+    /// 一个参数的构造函数：GetEntity把行读入该实体并返回它
+    /// </summary>
+    [Fact]
+    public void GetEntityWithOneArgumentConstructorFillsThatEntity()
+    {
+        InsertGoods(1, "A", 5);
+        Goods goods = NewGoods(1, null, 0);
+        Assert.Same(goods, new ORMaping<Goods>(goods).GetEntity());
+        Assert.Equal(5L, goods.Stock);
+        Goods other = new Goods();
+        Assert.Same(other, new ORMaping<Goods>(other).GetEntity(Fill(new ListDictionary(), "Name", "A")));
+        Assert.Equal(1, other.Id);
+    }
+    /// <summary>
+    /// Save：两边都为null的主键值视为相同，走更新的分支
+    /// </summary>
+    [Fact]
+    public void SaveTreatsTwoNullKeyValuesAsEqual()
+    {
+        OrderLine line = NewLine(null, 1, 5);
+        Assert.Equal(0, new ORMaping<OrderLine>(line).Save(NewLine(null, 1, 0)));
+        Assert.Equal(0, new ORMaping<OrderLine>(line).Save(line, NewLine(null, 1, 0)));
+        Assert.Equal(0, Query("SELECT * FROM OrderLine").Rows.Count);
     }
     #endregion
 }
