@@ -960,11 +960,12 @@ public class ORMaping<Entity>
             string type = arrColumnCSharpType[i];
             ORMapHelper.AddInParameter(dbHelp, command, para, value, type);
         }
+        OracleDataReader reader = null;
         try
         {
             dbHelp.Open();
 
-            OracleDataReader reader = dbHelp.ExecuteReader(command);  //执行读取
+            reader = dbHelp.ExecuteReader(command);  //执行读取
             // Only the first row is read; any further rows the condition matches are ignored.
             if (reader.Read())  //从读取器中读取该值
             {
@@ -991,9 +992,9 @@ public class ORMaping<Entity>
                         int i1 = ex.Message.Length / 2;
                         try
                         {
-                            // Each branch converts through the column value's string form, so a
-                            // value the type cannot parse lands in the empty catch and leaves the
-                            // field unchanged.
+                            // Each branch converts through the column value's string form; a
+                            // value the type cannot parse throws, and the error goes on to the
+                            // caller.
                             if (ex.Message.LastIndexOf("System.Int32") >= i1)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToInt32(reader[arrAllColumn[i]].ToString()));
@@ -1091,9 +1092,14 @@ public class ORMaping<Entity>
                                     fieldInfo.SetValue(_entity1, reader[arrAllColumn[i]].ToString());
                                 }
                             }
+                            else
+                            {
+                                throw;  //没有对应的类型，错误交给调用者
+                            }
                         }
                         catch (Exception)
                         {
+                            throw;
                         }
                     }
                 }
@@ -1101,16 +1107,20 @@ public class ORMaping<Entity>
             else
             {
                 // With no matching row the result is default(Entity); _entity1 stays the target.
+                reader.Close();
                 dbHelp.Close();
                 return default(Entity);
             }
 
+            reader.Close();
             dbHelp.Close();
         }
         catch (Exception e)
         {
-            // The connection is closed on failure as well as on success, and the exception is then
-            // rethrown to the caller.
+            // The reader and connection are closed on failure as well as on success, and the
+            // exception is then rethrown to the caller.
+            if (reader != null)
+                reader.Close();
             if (dbHelp != null)
                 dbHelp.Close();
             throw e;

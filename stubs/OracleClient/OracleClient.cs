@@ -215,6 +215,13 @@ namespace System.Data.OracleClient
         {
             get { return _reader[name]; }
         }
+        /// <summary>
+        /// 关闭读取器
+        /// </summary>
+        public void Close()
+        {
+            _reader.Close();
+        }
     }
 
     /// <summary>
