@@ -254,7 +254,7 @@ namespace System.Data.OracleClient
             }
             finally
             {
-                reader._reader.Close();
+                reader.Close();
             }
             return dataTable.Rows.Count - iCount;
         }
