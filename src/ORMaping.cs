@@ -585,7 +585,6 @@ public class ORMaping<Entity>
     /// <returns>返回的列名</returns>
     private string[] GetColumnsName(Hashtable hash)
     {
-        int iCount = hash.Count;
         ArrayList arrayList = new ArrayList();
         string[] entityColumn = GetColumnsName();   //取得实体的所有列
 
@@ -621,7 +620,6 @@ public class ORMaping<Entity>
     /// <returns>返回的列名</returns>
     private string[] GetColumnsName(ListDictionary list)
     {
-        int iCount = list.Count;
         ArrayList arrayList = new ArrayList();
         string[] entityColumn = GetColumnsName();   //取得实体的所有列
         // ListDictionary keeps insertion order, so columns come out in the order the caller added
@@ -718,8 +716,6 @@ public class ORMaping<Entity>
     {
         ArrayList arrayList = new ArrayList();
         PropertyInfo[] infos = typeof(Entity).GetProperties();  //得到实体的所有数据库列
-        // iCount is computed but not used; the result list grows as needed.
-        int iCount = infos.Length - arrColumn.Length;    //计算实体的所有数据库列，除去非指定的列
         for (int i = 0; i < infos.Length; i++)    //遍历实体的所有数据库列
         {
             bool bCompareResult = false;    //指定的列与该属性相同则为true
@@ -760,7 +756,6 @@ public class ORMaping<Entity>
     {
         ArrayList arrayList = new ArrayList();
         PropertyInfo[] infos = typeof(Entity).GetProperties();  //得到实体的所有数据库列
-        int iCount = infos.Length;      //实体的字段的数量
         for (int i = 0; i < infos.Length; i++)    //遍历实体的所有数据库列
         {
             Type t = typeof(Entity);    //取得实体的类型信息
@@ -899,7 +894,6 @@ public class ORMaping<Entity>
     private object[] GetEntityFieldValue(string[] arrColumn)
     {
         Type t = typeof(Entity);    //取得实体的类型信息
-        PropertyInfo[] infos = typeof(Entity).GetProperties();  //得到实体的所有属性
         int iCount = arrColumn.Length;  //取得列的个数
         object[] objColumnValue = new object[iCount];  //创建返回的值数组
         for (int i = 0; i < iCount; i++)    //遍历传入的列
@@ -920,7 +914,6 @@ public class ORMaping<Entity>
     private object[] GetEntityFieldValue(Entity entity, string[] arrColumn)
     {
         Type t = typeof(Entity);    //取得实体的类型信息
-        PropertyInfo[] infos = typeof(Entity).GetProperties();  //得到实体的所有属性
         int iCount = arrColumn.Length;  //取得列的个数
         object[] objColumnValue = new object[iCount];  //创建返回的值数组
         for (int i = 0; i < iCount; i++)    //遍历传入的列
@@ -1176,7 +1169,6 @@ public class ORMaping<Entity>
     private object[] GetEntityPrimaryFieldValue()
     {
         Type t = typeof(Entity);    //取得实体的类型信息
-        PropertyInfo[] infos = typeof(Entity).GetProperties();  //得到实体的所有属性
         string[] arrPrimaryKeys = GetEntityPrimaryField();  //取得实体的主建名称
         int iPrimaryKeysCount = arrPrimaryKeys.Length;         //实体的主建的个数
         object[] objConditionColumnValue = new object[iPrimaryKeysCount];   //实体的主键的值
