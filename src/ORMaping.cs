@@ -552,16 +552,16 @@ public class ORMaping<Entity>
         int iCount = infos.Length;
         // Row 0 holds the property name, row 1 the short type name and row 2 the full type name,
         // one column per property in GetProperties order.
-        string[,] s1 = new string[3, iCount];
+        string[,] arrColumnsInfo = new string[3, iCount];
         int i = 0;
         while (i < iCount)
         {
-            s1[0, i] = infos[i].Name;
-            s1[1, i] = infos[i].PropertyType.Name;
-            s1[2, i] = infos[i].PropertyType.FullName;
+            arrColumnsInfo[0, i] = infos[i].Name;
+            arrColumnsInfo[1, i] = infos[i].PropertyType.Name;
+            arrColumnsInfo[2, i] = infos[i].PropertyType.FullName;
             i++;
         }
-        return s1;
+        return arrColumnsInfo;
     }
     /// <summary>
     /// 取得调用实体的属性的名称
@@ -982,103 +982,103 @@ public class ORMaping<Entity>
                         // The failed SetValue message is searched only in its second half, where
                         // the target field type is taken to appear. The matched type name picks
                         // the conversion, so the order of the checks below matters.
-                        int i1 = ex.Message.Length / 2;
+                        int iHalfLength = ex.Message.Length / 2;
                         try
                         {
                             // Each branch converts through the column value's string form; a
                             // value the type cannot parse throws, and the error goes on to the
                             // caller.
-                            if (ex.Message.LastIndexOf("System.Int32") >= i1)
+                            if (ex.Message.LastIndexOf("System.Int32") >= iHalfLength)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToInt32(reader[arrAllColumn[i]].ToString()));
                             }
-                            else if (ex.Message.LastIndexOf("System.DateTime") >= i1)
+                            else if (ex.Message.LastIndexOf("System.DateTime") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToDateTime(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Int16") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Int16") >= iHalfLength)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToInt16(reader[arrAllColumn[i]].ToString()));
                             }
-                            else if (ex.Message.LastIndexOf("System.Int64") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Int64") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToInt64(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.UInt16") >= i1)
+                            else if (ex.Message.LastIndexOf("System.UInt16") >= iHalfLength)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToUInt16(reader[arrAllColumn[i]].ToString()));
                             }
-                            else if (ex.Message.LastIndexOf("System.UInt32") >= i1)
+                            else if (ex.Message.LastIndexOf("System.UInt32") >= iHalfLength)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToUInt32(reader[arrAllColumn[i]].ToString()));
                             }
-                            else if (ex.Message.LastIndexOf("System.UInt64") >= i1)
+                            else if (ex.Message.LastIndexOf("System.UInt64") >= iHalfLength)
                             {
                                 fieldInfo.SetValue(_entity1, Convert.ToUInt64(reader[arrAllColumn[i]].ToString()));
                             }
-                            else if (ex.Message.LastIndexOf("System.Byte[]") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Byte[]") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, reader[arrAllColumn[i]] as byte[]);
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Single") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Single") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToSingle(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Double") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Double") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToDouble(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Boolean") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Boolean") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToBoolean(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Char") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Char") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToChar(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Decimal") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Decimal") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToDecimal(reader[arrAllColumn[i]].ToString()));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.Byte") >= i1)
+                            else if (ex.Message.LastIndexOf("System.Byte") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToByte(reader[arrAllColumn[i]]));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.SByte") >= i1)
+                            else if (ex.Message.LastIndexOf("System.SByte") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
                                     fieldInfo.SetValue(_entity1, Convert.ToSByte(reader[arrAllColumn[i]]));
                                 }
                             }
-                            else if (ex.Message.LastIndexOf("System.String") >= i1)
+                            else if (ex.Message.LastIndexOf("System.String") >= iHalfLength)
                             {
                                 if (reader[arrAllColumn[i]] != null && !string.IsNullOrEmpty(reader[arrAllColumn[i]].ToString()))
                                 {
